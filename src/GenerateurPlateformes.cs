@@ -27,8 +27,6 @@ public class GenerateurPlateformes : MonoBehaviour
             vectBonusPosition.y += Random.Range(minY, maxY);
             vectBonusPosition.x = Random.Range(minX, maxX);
 
-            // The rocket switch has no default, so on its indices a rocket platform is created and
-            // then the second switch also creates one at the same spot.
             switch (i)
             {
                 //Après X plateformes, ressortir une plateforme bonus fusée
@@ -53,11 +51,6 @@ public class GenerateurPlateformes : MonoBehaviour
                 case 497:
                     GameObject.Instantiate(prefabPlateformeBonusFusee, vectBonusPosition, Quaternion.identity);
                     break;
-            }
-            // Every index not listed here gets a plain platform, including the rocket indices
-            // above.
-            switch (i)
-            {
                 //Après X plateformes, ressortir une plateforme bonus saut
                 case 8:
                 case 24:

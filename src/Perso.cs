@@ -117,7 +117,6 @@ public class Perso : MonoBehaviour
         if (collision.gameObject.tag == "Mort")
         {
             EcranDefaite.SetActive(true);
-            // Destroying the player leaves SuiviCamera.perso pointing at a destroyed object.
             Destroy(gameObject);
         }
     }

@@ -17,7 +17,7 @@ public class SuiviCamera : MonoBehaviour
     void Update()
     {
         //Suivi de la caméra le long de l'axe Y uniquement en montant
-        if (perso.transform.position.y > transform.position.y)
+        if (perso != null && perso.transform.position.y > transform.position.y)
         {
             // X and Z are fixed, so side-to-side movement is not followed.
             transform.position = new Vector3(0, perso.transform.position.y, -56);
