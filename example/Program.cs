@@ -82,7 +82,7 @@ public static class Program
         }
         text += $" score={Find("Score").GetComponent<Text>().text}";
         text += " rocket=" + (Find("TimerFusee").activeSelf ? Find("DureeFusee").GetComponent<Text>().text : "-");
-        text += $" skin={player?.GetComponent<Renderer>().sharedMaterial.name}";
+        text += $" skin={player.GetComponent<Renderer>().sharedMaterial.name}";
         text += " screens=" + string.Join(",", Screens.Where(s => Find(s).activeSelf));
         if (player != null)
         {

@@ -160,13 +160,13 @@ namespace UnityEngine
             var live = Engine.objects.Where(g => g.Live).ToList();
             var colliders = live.SelectMany(g => g.components.OfType<Collider>()).ToList();
             var now = new HashSet<(Collider, Collider)>();
-            foreach (var g in live.Where(g => g.GetComponent<Rigidbody>() != null))
+            foreach (var rb in live.SelectMany(g => g.components.OfType<Rigidbody>()))
             {
-                var rb = g.GetComponent<Rigidbody>();
                 rb.velocity += gravity * step;
-                g.transform.position += rb.velocity * step;
-                var a = g.GetComponent<Collider>();
-                foreach (var b in colliders.Where(b => a != null && b != a && Overlap(a, b)))
+                rb.go.transform.position += rb.velocity * step;
+                var a = rb.GetComponent<Collider>();
+                if (a == null) continue;
+                foreach (var b in colliders.Where(b => b != a && Overlap(a, b)))
                 {
                     now.Add((a, b));
                     if (touching.Contains((a, b)) || !a.go.Live || !b.go.Live) continue;
