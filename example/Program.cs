@@ -48,7 +48,6 @@ public static class Program
         GameObject.Instantiate(generateur.prefabPlateforme, new Vector3(0, -2, 0), Quaternion.identity);
 
         var mort = new GameObject("Mort") { tag = "Mort" };
-        mort.transform.position = new Vector3(0, -30, 0);
         mort.AddComponent<Collider>().size = new Vector3(40, 1, 1);
         mort.AddComponent<Child>().parent = camera.transform;
     }
@@ -64,11 +63,11 @@ public static class Program
         return prefab;
     }
 
-    /// <summary>Holds the kill zone 30 below the camera, as its child in the engine's scene.</summary>
+    /// <summary>Keeps the kill zone 30 below the camera before each physics step, as its child.</summary>
     class Child : MonoBehaviour
     {
         public Transform parent;
-        void Update() => transform.position = parent.position + new Vector3(0, -30, 56);
+        void FixedUpdate() => transform.position = parent.position + new Vector3(0, -30, 56);
     }
 
     public static string Status(State state)
