@@ -66,9 +66,8 @@ public class Perso : MonoBehaviour
         //Lancement et déroulement du bonus fusée
         if (alarmFusee > 0 && Fusee)
         {
-            // Adds 3 to the upward velocity every rendered frame for about 2 seconds, so the total
-            // push depends on frame rate.
-            rbPlayer.velocity += Vector3.up *3;
+            // Adds 150 a second to the upward velocity (3 a frame at 0.02 s) for about 2 seconds.
+            rbPlayer.velocity += Vector3.up *150 * Time.deltaTime;
             alarmFusee -= Time.deltaTime;
 
             timerFusee.SetActive(true);

@@ -6,7 +6,7 @@ using Xunit;
 // The engine's state is static: these run one after another, each on a newly built scene.
 public class GameTests
 {
-    public GameTests() { Input.held.Clear(); Program.BuildScene(); Engine.Begin(); }
+    public GameTests() { Time.deltaTime = 0.02f; Input.held.Clear(); Program.BuildScene(); Engine.Begin(); }
 
     static GameObject Get(string name) => Program.Find(name);
     static Perso Perso => Program.player.GetComponent<Perso>();
@@ -102,6 +102,15 @@ public class GameTests
         Assert.Equal(("Fusee", false), (Skin, Get("TimerFusee").activeSelf));
         Frames(30);
         Assert.Equal("Skin1", Skin);
+        // The same boost at twice the frame rate, 136 frames of 0.02 s after the bounce.
+        var boosted = Vy;
+        Program.BuildScene();
+        Engine.Begin();
+        Spawn("PlateformeBonusFusee");
+        Time.deltaTime = 0.01f;
+        Bounce();
+        Frames(272);
+        Assert.InRange(Vy, boosted - 5, boosted + 5);
     }
 
     [Fact]
