@@ -78,9 +78,6 @@ public class ChangementCouleurPerso : MonoBehaviour
     //Collision avec les "BonusSaut" ou les "BonusFusée"
     private void OnTriggerEnter(Collider col)
     {
-        Rigidbody rbplayer = col.gameObject.GetComponent<Rigidbody>();
-
-
         // Hitting the same bonus again resets the timer to its full length instead of adding to
         // it.
         if (col.gameObject.tag == "BonusSaut")
