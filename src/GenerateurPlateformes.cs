@@ -18,14 +18,14 @@ public class GenerateurPlateformes : MonoBehaviour
     //Générateur de plateformes
     public void GenererPlateformes()
     {
-        Vector3 vectBonusPosition = new Vector3();
+        Vector3 vectPosition = new Vector3();
         //Boucle afin de créer un certainnombre de plateformes aléatoirement (entre minX et maxX pour la position en x, entre minY et maxY pour la position en Y)
         for (int i = 0; i < nbPlateforme; i++)
         {
             // Y adds up from zero, so the gaps are random but the height only goes up; X is picked
             // fresh each time, between -6 and 6.
-            vectBonusPosition.y += Random.Range(minY, maxY);
-            vectBonusPosition.x = Random.Range(minX, maxX);
+            vectPosition.y += Random.Range(minY, maxY);
+            vectPosition.x = Random.Range(minX, maxX);
 
             switch (i)
             {
@@ -49,7 +49,7 @@ public class GenerateurPlateformes : MonoBehaviour
                 case 438:
                 case 468:
                 case 497:
-                    GameObject.Instantiate(prefabPlateformeBonusFusee, vectBonusPosition, Quaternion.identity);
+                    GameObject.Instantiate(prefabPlateformeBonusFusee, vectPosition, Quaternion.identity);
                     break;
                 //Après X plateformes, ressortir une plateforme bonus saut
                 case 8:
@@ -85,10 +85,10 @@ public class GenerateurPlateformes : MonoBehaviour
                 case 447:
                 case 485:
                 case 504:
-                    GameObject.Instantiate(prefabPlateformeBonusSaut, vectBonusPosition, Quaternion.identity);
+                    GameObject.Instantiate(prefabPlateformeBonusSaut, vectPosition, Quaternion.identity);
                     break;
                 default:
-                    GameObject.Instantiate(prefabPlateforme, vectBonusPosition, Quaternion.identity);
+                    GameObject.Instantiate(prefabPlateforme, vectPosition, Quaternion.identity);
                     break;
             }
         }
